@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IntroLoading : MonoBehaviour
+{
+    public void LoadSpashScreen()
+    {
+        Application.LoadLevel("Splash");
+    }
+}
