@@ -10,10 +10,12 @@ public class ItemSelectScrollCustomLayout : MonoBehaviour
 
     void OnEnable()
     {
+        StartCoroutine(DoLayout());
     }
 
     void OnDisable()
     {
+        UndoLayout();
     }
 
     private IEnumerator DoLayout()

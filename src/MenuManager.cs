@@ -297,7 +297,7 @@ public class MenuManager : MonoBehaviour
 
     IEnumerator HidePopUp(GameObject menu)
     {
-        SoundManager.Instance.PlaySound("closeSound");
+        SoundManager.Instance.PlaySound("close");
         menu.GetComponent<Menu>().IsOpen = false;
         yield return new WaitForSeconds(1.2f);
         menu.SetActive(false);

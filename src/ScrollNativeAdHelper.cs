@@ -28,6 +28,7 @@ public class ScrollNativeAdHelper : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
+		visible = IsWithinVisibleArea ();
 
 
 		if (Input.GetKeyDown (KeyCode.B)) 

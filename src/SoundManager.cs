@@ -60,7 +60,7 @@ public class SoundManager : MonoBehaviour {
 
     public int shoutInterval = 7;
 
-    private int shoutCouter = 1;
+    private int shoutCouter = 0;
 
     public static int musicOn = 1;
 
@@ -151,7 +151,7 @@ public class SoundManager : MonoBehaviour {
                     shoutCouter++;
                     if (shoutCouter == shoutInterval) {
                         PlayRandomShout();
-                        shoutCouter = 1;
+                        shoutCouter = 0;
                     }
                 break;
                 default:

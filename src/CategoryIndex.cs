@@ -1,0 +1,6 @@
+[System.Serializable]
+public class CategoryIndex
+{
+    public int index;
+    public string categoryName;
+}

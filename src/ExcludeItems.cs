@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+[System.Serializable]
+public class ExcludeItems
+{
+    public string categoryName;
+    public List<string> textureName;
+}
