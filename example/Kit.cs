@@ -53,7 +53,7 @@ public static class Kit
 
     public static GameObject MainCamera()
     {
-        GameObject camera = new GameObject("Main Camera");
+        GameObject camera = new GameObject("MainCamera");
         camera.tag = "MainCamera";
         Add<Camera>(camera);
         return camera;

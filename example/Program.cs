@@ -158,7 +158,7 @@ public static class Session
     static object Convert(string argument, Type type)
     {
         if (argument == null)
-            return type.IsValueType ? Activator.CreateInstance(type) : null;
+            return type == typeof(string) ? "" : type.IsValueType ? Activator.CreateInstance(type) : null;
         if (type == typeof(int))
             return int.Parse(argument, CultureInfo.InvariantCulture);
         if (type == typeof(float))

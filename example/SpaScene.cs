@@ -92,7 +92,7 @@ public static class SpaScene
         spa.dirtTexture = Solid("Dirt", 128, 128, 120, 90, 60, 255);
         spa.clearTexture = Solid("Clear", 128, 128, 0, 0, 0, 0);
         spa.clearTexture2 = Solid("Clear2", 128, 128, 0, 0, 0, 0);
-        spa.eyeCircleTexture = Solid("DarkCircle", 32, 16, 60, 40, 60, 255);
+        spa.eyeCircleTexture = Solid("DarkCircle", 120, 48, 60, 40, 60, 255);
         spa.acne = new List<Sprite> { Art("Acne0"), Art("Acne1"), Art("Acne2") };
         spa.acneSteam = new List<Sprite> { Art("AcneSteam0"), Art("AcneSteam1"), Art("AcneSteam2") };
 
@@ -143,7 +143,7 @@ public static class SpaScene
         steam.steamParticle = Add<ParticleSystem>(Node("SteamCloud", steamTool));
         steam.pimplesTarget = spa.dirtTarget;
         steam.toolTip = Node("Tip", steamTool, 0, 0, 10, 10);
-        GameObject removerTool = Tool("PimpleRemover", c[1], 1, "OnSelected", "OnDeselected", "OnSwap");
+        GameObject removerTool = Tool("PimpleRemover", c[1], 1, "OnSelected", "OnDeselected", null);
         PimpleRemovalTool remover = Add<PimpleRemovalTool>(removerTool);
         remover.targetObject = spa.dirtTarget;
         remover.toolTip = Node("Tip", removerTool, 0, 0, 10, 10);
@@ -152,7 +152,7 @@ public static class SpaScene
         cream.targetDrawTexture = Solid("Cream", 16, 16, 240, 220, 200, 255);
 
         // Container 2: the natural mask brush and the cucumber spawner with its two slices.
-        GameObject brushTool = Tool("NaturalMask", c[2], 0, "OnSelected", "OnDeselected", "OnSwap");
+        GameObject brushTool = Tool("NaturalMask", c[2], 0, "OnSelected", "OnDeselected", null);
         BrushController brush = Add<BrushController>(brushTool);
         brush.brushTip = Node("BrushTip", brushTool, 0, 0, 10, 10, 0, false);
         brush.targetObject = spa.soapTarget;
