@@ -188,7 +188,7 @@ public static class Session
             Show(go.transform.GetChild(i).gameObject, depth + 1);
     }
 
-    static string Name(UnityEngine.Object asset) { return asset == null ? "none" : asset.name; }
+    static string Name(UnityEngine.Object asset) { return asset == null ? "none" : asset.name ?? "unnamed"; }
 
     static string Describe(Component c)
     {

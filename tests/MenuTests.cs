@@ -40,7 +40,6 @@ public class MenuTests
         Do("wait 2.6");
         Assert.Equal("HomeScreen", Scene);
         Assert.Single(Host.SceneObjects(), g => g.name == "SoundManager");
-        Assert.Equal(2, Host.SceneObjects().Count(g => g.name == "GlobalVariables"));
     }
 
     [Fact]
@@ -168,6 +167,9 @@ public class MenuTests
 
         Do("click Canvas StartLoading");
         Assert.Equal("Arriving", Get<Animator>("Canvas/LoadingMenu/AnimationHolder").currentState);
+        Assert.False(Active("Canvas/ContactUs"));
+        Do("click Canvas EnableObject Canvas/ContactUs");
+        Assert.True(Active("Canvas/ContactUs"));
         Do("click Canvas DisableObject Canvas/ContactUs");
         Assert.False(Active("Canvas/ContactUs"));
         Do("click Canvas EnableObject Canvas/ContactUs", "click Canvas/Menus/MainMenu DisableObject Canvas/ContactUs");

@@ -219,7 +219,7 @@ namespace UnityEngine
     {
     }
 
-    public enum KeyCode { None = 0, B = 98, Escape = 27 }
+    public enum KeyCode { B = 98, Escape = 27 }
 
     public static class Input
     {
@@ -229,7 +229,6 @@ namespace UnityEngine
         internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
         public static bool GetMouseButton(int button) { return button == 0 && held; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
