@@ -174,14 +174,14 @@ namespace UnityEngine
 
         static void Load(string name)
         {
-            foreach (GameObject go in objects.Where(g => g.transform.parentTransform == null && !g.keptOnLoad).ToArray())
-                DestroyNow(go);
             Action build;
             if (!builders.TryGetValue(name, out build))
             {
-                Debug.Log("scene " + name + " is not built by this example");
+                Debug.LogError("scene " + name + " is not built by this example");
                 return;
             }
+            foreach (GameObject go in objects.Where(g => g.transform.parentTransform == null && !g.keptOnLoad).ToArray())
+                DestroyNow(go);
             sceneName = name;
             Output.WriteLine("scene: " + name);
             int first = objects.Count;
