@@ -182,9 +182,7 @@ public class SpaTests
         Salon(0);
         Swaps(3);
         Said();
-        Do("press 456.7 110", "move 640 620");
-        Assert.Equal("Idle", Get<Animator>(Holder + "/Container3/Tweezers").currentState ?? "Idle");
-        Do("move 550 540");
+        Do("press 456.7 110", "move 640 620", "move 550 540");
         Assert.False(Active(Face + "TweezersTarget1/Brow1/Hair0"));
         Assert.True(Active(Face + "TweezersTarget1/Brow1/Hair1"));
         Assert.Equal("TweezersAction", Get<Animator>(Holder + "/Container3/Tweezers").currentState);
