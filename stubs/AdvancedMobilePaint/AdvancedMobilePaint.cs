@@ -28,6 +28,8 @@ namespace AdvancedMobilePaint
         Texture2D drawingTexture;
         Texture2D pattern;
         Texture2D mask;
+        byte[] patternData;
+        byte[] maskData;
         int brushSize;
         Color paintColor;
 
@@ -37,7 +39,11 @@ namespace AdvancedMobilePaint
             pixels = texture.GetRawTextureData();
         }
 
-        public void SetDrawingMask(Texture2D maskTexture) { mask = maskTexture; }
+        public void SetDrawingMask(Texture2D maskTexture)
+        {
+            mask = maskTexture;
+            maskData = maskTexture == null ? null : maskTexture.GetRawTextureData();
+        }
 
         public void CreateAreaLockMask(int x, int y) { areaLockMaskSize = new Vector2(x, y); }
 
@@ -46,6 +52,7 @@ namespace AdvancedMobilePaint
             brushSize = size;
             paintColor = color;
             pattern = patternTexture;
+            patternData = patternTexture == null ? null : patternTexture.GetRawTextureData();
             vectorBrushOptions = new[] { option1, option2, option3, option4 };
         }
 
@@ -64,8 +71,10 @@ namespace AdvancedMobilePaint
 
         void Update()
         {
+            if (!drawEnabled || pixels == null || !Input.GetMouseButton(0))
+                return;
             Collider collider = GetComponent<Collider>();
-            if (!drawEnabled || pixels == null || !Input.GetMouseButton(0) || collider == null || !collider.enabled)
+            if (collider == null || !collider.enabled)
                 return;
             Vector3 point = useAlternativeRay && raySource != null ? raySource.position : Input.mousePosition;
             Vector3[] corners = new Vector3[4];
@@ -76,8 +85,6 @@ namespace AdvancedMobilePaint
                 return;
             int width = drawingTexture.width, height = drawingTexture.height;
             int cx = (int)(u * width), cy = (int)(v * height), radius = Math.Max(1, brushSize / 2);
-            byte[] patternData = pattern == null ? null : pattern.GetRawTextureData();
-            byte[] maskData = mask == null ? null : mask.GetRawTextureData();
             for (int y = Math.Max(0, cy - radius); y <= Math.Min(height - 1, cy + radius); y++)
                 for (int x = Math.Max(0, cx - radius); x <= Math.Min(width - 1, cx + radius); x++)
                 {

@@ -79,7 +79,7 @@ namespace UnityEngine
                 return LoadFile(path + ".txt", path) as T;
             Texture2D texture = LoadFile(path + ".png", path) as Texture2D;
             if (typeof(T) == typeof(Sprite))
-                return texture == null ? null : SpriteOf(texture) as T;
+                return texture == null ? null : SpriteOf(texture, path) as T;
             return texture as T;
         }
 
@@ -98,9 +98,9 @@ namespace UnityEngine
                 .ToArray();
         }
 
-        static Sprite SpriteOf(Texture2D texture)
+        static Sprite SpriteOf(Texture2D texture, string path)
         {
-            string key = "sprite:" + texture.name + ":" + texture.GetHashCode();
+            string key = path + ".sprite";
             Object sprite;
             if (!loaded.TryGetValue(key, out sprite))
                 loaded[key] = sprite = new Sprite(texture.name, texture);

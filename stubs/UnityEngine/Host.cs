@@ -339,7 +339,7 @@ namespace UnityEngine
             bool found = false;
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
             {
-                if (Find(mb.GetType(), method, hasValue) == null && (!hasValue || Find(mb.GetType(), method, false) == null))
+                if (Receiver(mb.GetType(), method, hasValue) == null)
                     continue;
                 found = true;
                 Call(mb, method, value, hasValue);
@@ -353,7 +353,7 @@ namespace UnityEngine
         // Calls a message by name, private ones too; an exception in a script is logged and the frame goes on.
         internal static object Call(MonoBehaviour mb, string method, object value, bool hasValue)
         {
-            MethodInfo info = Find(mb.GetType(), method, hasValue) ?? Find(mb.GetType(), method, !hasValue);
+            MethodInfo info = Receiver(mb.GetType(), method, hasValue);
             if (info == null)
                 return null;
             object[] args = info.GetParameters().Length == 0 ? new object[0] : new[] { value };
@@ -366,6 +366,12 @@ namespace UnityEngine
                 Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
                 return null;
             }
+        }
+
+        // A message with a value may go to a method that takes none; one without takes no parameter.
+        static MethodInfo Receiver(Type type, string name, bool hasValue)
+        {
+            return Find(type, name, hasValue) ?? (hasValue ? Find(type, name, false) : null);
         }
 
         static MethodInfo Find(Type type, string name, bool oneParameter)
