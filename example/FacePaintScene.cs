@@ -31,6 +31,15 @@ public static class FacePaintScene
         controller.noItemSprite = Art("NoItem");
         controller.isTutorial = true;
 
+        // The brush is made before the face mask layer so that it follows the mouse before the layer
+        // reads the brush tip in each frame; it joins the canvas after the girl, drawn on top.
+        controller.brushHolder = Node("BrushHolder", null, 450, 0, 100, 100, 0, false);
+        GameObject brushTool = Picture("Brush", controller.brushHolder, Art("Brush"), 0, 0, 80, 80);
+        brushTool.transform.localPosition = new Vector3(0, 0, -1);
+        MakeTool(brushTool, 0, "OnSelected", "OnDeselected", null, brushTool);
+        BrushController brush = Add<BrushController>(brushTool);
+        brush.brushTip = Node("BrushTip", brushTool, 0, 0, 10, 10, 0, false);
+
         GirlSkinController girl = Girl("Girl", canvas, 0, -100);
         GameObject mask = girl.maskHolder;
         Add<AdvancedMobilePaint.AdvancedMobilePaint>(mask);
@@ -52,18 +61,7 @@ public static class FacePaintScene
         controller.itemsListHolder = ItemsList(canvas, out content, out prefab);
         controller.itemPrefab = prefab;
 
-        controller.brushHolder = Node("BrushHolder", canvas, 450, 0, 100, 100, 0, false);
-        GameObject brushTool = Picture("Brush", controller.brushHolder, Art("Brush"), 0, 0, 80, 80);
-        brushTool.transform.localPosition = new Vector3(0, 0, -1);
-        ToolController tool = Add<ToolController>(brushTool);
-        tool.toolIndexInContainer = 0;
-        tool.sendMessageToChildren = true;
-        tool.methodToTriggerOnSelected = "OnSelected";
-        tool.methodToTriggerOnDeselected = "OnDeselected";
-        tool.nottifyObjectsOnInteraction = new List<GameObject> { brushTool };
-        Add<BoxCollider>(brushTool);
-        BrushController brush = Add<BrushController>(brushTool);
-        brush.brushTip = Node("BrushTip", brushTool, 0, 0, 10, 10, 0, false);
+        controller.brushHolder.transform.SetParent(canvas.transform, false);
         brush.targetObject = mask;
 
         controller.tutorialHolder = Node("TutorialHolder", canvas, 0, 0, 200, 200, -2, false);

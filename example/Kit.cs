@@ -89,6 +89,21 @@ public static class Kit
         return popup;
     }
 
+    // A tool: its ToolController (index in its container, the methods it sends to the notified object
+    // and that object's children) and the collider that takes the mouse.
+    public static ToolController MakeTool(GameObject tool, int index, string selected, string deselected, string swap, GameObject notify)
+    {
+        ToolController controller = Add<ToolController>(tool);
+        controller.toolIndexInContainer = index;
+        controller.sendMessageToChildren = true;
+        controller.methodToTriggerOnSelected = selected;
+        controller.methodToTriggerOnDeselected = deselected;
+        controller.methodToTriggerOnSwap = swap;
+        controller.nottifyObjectsOnInteraction = new List<GameObject> { notify };
+        Add<BoxCollider>(tool);
+        return controller;
+    }
+
     public static GameObject MenuPanel(string name, GameObject parent, bool active = true)
     {
         GameObject menu = Node(name, parent, 0, 0, 1280, 720, 0, active);
@@ -182,12 +197,14 @@ public static class Kit
         return group;
     }
 
-    // The item list: ItemsPanel/ItemsList (closed) → Scroll → Content with its layout, and the item
-    // prefab kept out of the scene.
+    // The item list: ItemsPanel/ItemsList (closed), a scroll view whose content is Scroll → Content
+    // with its layout, and the item prefab kept out of the scene.
     public static GameObject ItemsList(GameObject canvas, out GameObject content, out GameObject prefab)
     {
         GameObject holder = Node("ItemsList", Node("ItemsPanel", canvas, 0, 0, 1280, 720), 0, 0, 1280, 620, 0, false);
-        content = Node("Content", Node("Scroll", holder, 0, 0, 1200, 560), 0, 0, 1200, 560);
+        GameObject scroll = Node("Scroll", holder, 0, 0, 1200, 560);
+        Add<ScrollRect>(holder).content = scroll.GetComponent<RectTransform>();
+        content = Node("Content", scroll, 0, 0, 1200, 560);
         Add<ItemSelectScrollCustomLayout>(content);
         Add<GridLayoutGroup>(content);
         Add<ContentSizeFitter>(content);

@@ -86,7 +86,7 @@ public static class MenuScenes
         menuManager.contactUs = Node("ContactUs", canvas, 560, 300, 80, 80);
         Add<MenuController>(canvas);
         GameObject menus = Node("Menus", canvas, 0, 0, 1280, 720);
-        MenuPanel("MainMenu", menus);
+        menuManager.currentMenu = MenuPanel("MainMenu", menus).GetComponent<Menu>();
         MenuPanel("SettingsMenu", menus, false);
         GameObject soundButton = Node("SoundButton", canvas, -560, 300, 80, 80);
         SoundButtonController soundButtonController = Add<SoundButtonController>(soundButton);

@@ -76,7 +76,7 @@ public static class Session
                 Host.Frame();
                 return;
             case "key":
-                if (words.Length < 2)
+                if (words.Length < 2 || (words[1] != "B" && words[1] != "Escape"))
                     break;
                 Host.PressKey(words[1] == "B" ? KeyCode.B : KeyCode.Escape);
                 Host.Frame();
@@ -127,6 +127,12 @@ public static class Session
 
     static void Click(string path, string method, string argument)
     {
+        // The store's callback: only a purchase, which the store here never reports, may call it.
+        if (method == "OnUnlockItemsBought")
+        {
+            Host.Output.WriteLine(method + " is not a button");
+            return;
+        }
         GameObject target = Find(path, true);
         if (target == null)
         {
@@ -190,6 +196,16 @@ public static class Session
 
     static string Name(UnityEngine.Object asset) { return asset == null ? "none" : asset.name ?? "unnamed"; }
 
+    static int NotTransparent(Texture2D texture)
+    {
+        byte[] data = texture.GetRawTextureData();
+        int count = 0;
+        for (int i = 3; i < data.Length; i += 4)
+            if (data[i] != 0)
+                count++;
+        return count;
+    }
+
     static string Describe(Component c)
     {
         switch (c)
@@ -199,7 +215,7 @@ public static class Session
             case Image image:
                 return "Image " + Name(image.sprite) + (image.enabled ? "" : " (disabled)");
             case RawImage raw:
-                return "RawImage " + Name(raw.texture);
+                return "RawImage " + Name(raw.texture) + (raw.texture is Texture2D texture ? ", " + NotTransparent(texture) + " pixels not transparent" : "");
             case Text text:
                 return "Text \"" + text.text + "\"";
             case Button button:
@@ -216,6 +232,8 @@ public static class Session
                 return c.GetType().Name + (collider.enabled ? "" : " (disabled)");
             case MeshRenderer renderer:
                 return "MeshRenderer" + (renderer.enabled ? "" : " (disabled)");
+            case ScrollNativeAdHelper ad:
+                return "ScrollNativeAdHelper" + (ad.visible ? " visible" : " not visible");
             case Behaviour behaviour:
                 return c.GetType().Name + (behaviour.enabled ? "" : " (disabled)");
         }

@@ -8,18 +8,11 @@ using static Kit;
 // The face's centre is at (640, 460); tools lie in front of it (z -1), hairs and pimples at z -0.5.
 public static class SpaScene
 {
-    static GameObject Tool(string name, GameObject container, int index, string selected, string deselected, string swap, GameObject notify = null)
+    static GameObject Tool(string name, GameObject container, int index, string selected, string deselected, string swap)
     {
         GameObject tool = Picture(name, container, Art(name), 0, 0, 100, 100);
         tool.transform.localPosition = new Vector3(0, 0, -1);
-        ToolController controller = Add<ToolController>(tool);
-        controller.toolIndexInContainer = index;
-        controller.sendMessageToChildren = true;
-        controller.methodToTriggerOnSelected = selected;
-        controller.methodToTriggerOnDeselected = deselected;
-        controller.methodToTriggerOnSwap = swap;
-        controller.nottifyObjectsOnInteraction = new List<GameObject> { notify ?? tool };
-        Add<BoxCollider>(tool);
+        MakeTool(tool, index, selected, deselected, swap, tool);
         return tool;
     }
 
@@ -188,14 +181,7 @@ public static class SpaScene
         tweezers.toolTip = Node("Tip", tweezersTool, 0, 0, 10, 10);
         GameObject bandageTool = Node("Bandage", c[3], 0, 0, 100, 100, -1);
         GameObject strip = Picture("BandageStrip", bandageTool, Art("Bandage"), 0, 0, 80, 30);
-        ToolController bandageController = Add<ToolController>(bandageTool);
-        bandageController.toolIndexInContainer = 1;
-        bandageController.sendMessageToChildren = true;
-        bandageController.methodToTriggerOnSelected = "OnSelected";
-        bandageController.methodToTriggerOnDeselected = "OnDeselected";
-        bandageController.methodToTriggerOnSwap = "OnSwap";
-        bandageController.nottifyObjectsOnInteraction = new List<GameObject> { strip };
-        Add<BoxCollider>(bandageTool);
+        MakeTool(bandageTool, 1, "OnSelected", "OnDeselected", "OnSwap", strip);
         BandageController bandage = Add<BandageController>(strip);
         bandage.target = bandageTarget;
         bandage.bandageFolded = Picture("Folded", strip, Art("BandageFolded"), 0, 0, 80, 30, false);
@@ -211,12 +197,7 @@ public static class SpaScene
         GameObject tube = Node("CreamTube", tanningTool, 0, 0, 100, 100);
         Picture("Cap", tube, Art("Cap"));
         Picture("Label", tube, Art("Label"));
-        ToolController tanningController = Add<ToolController>(tanningTool);
-        tanningController.toolIndexInContainer = 1;
-        tanningController.sendMessageToChildren = true;
-        tanningController.methodToTriggerOnSelected = "OnSelected";
-        tanningController.nottifyObjectsOnInteraction = new List<GameObject> { tube };
-        Add<BoxCollider>(tanningTool);
+        MakeTool(tanningTool, 1, "OnSelected", null, null, tube);
         hint.nottifyObjectsOnInteraction = new List<GameObject> { tube };
         TanningCreameControler tanning = Add<TanningCreameControler>(tube);
         tanning.targetObject = spa.tanningSurface;

@@ -20,7 +20,7 @@ public class DressUpTests
         Do("click FacePaintSalon OpenGroup 8", "wait 0.04", "click " + Items + "1 ItemCLick");
         Do("click FacePaintSalon OpenGroup 9", "wait 0.04", "click " + Items + "2 ItemCLick");
         Do("click FacePaintSalon OpenGroup 3", "wait 0.04", "click " + Items + "1 ItemCLick");
-        Do("press 1090 360", "move 640 460", "move 640 461", "release");
+        Do("press 1090 360", "move 640 460", "release");
         Do("click FacePaintSalon OpenNextGroupContainer", "click FacePaintSalon OpenNextGroupContainer",
             "click FacePaintSalon OpenNextGroupContainer", "wait 2.6");
     }
@@ -34,6 +34,9 @@ public class DressUpTests
         Assert.Equal("Eyes2", Sprite(Girl + "Eyes/EyeLeft"));
         Texture2D mask = (Texture2D)Get<RawImage>(Girl + "FaceMask").texture;
         Assert.Equal(GlobalVariables.Instance.faceMask, mask.GetRawTextureData());
+        Said();
+        Do("show " + Girl + "FaceMask");
+        Assert.Matches("RawImage unnamed, [1-9][0-9]* pixels not transparent", Said());
         Assert.Equal("Earring0", Sprite(Girl + "EarringLeft"));
         Assert.Equal("Earring0", Sprite(Girl + "EarringRight"));
         Assert.Equal("Necklace1", Sprite(Girl + "Necklace"));
@@ -121,6 +124,10 @@ public class DressUpTests
         Do("click DressUpSalonController OpenNextGroupContainer", "click DressUpSalonController OpenNextGroupContainer");
         Assert.Equal("PreloadScene", Scene);
         Assert.Equal("FinalScreen", PreloadScript.nextScene);
+        Do("wait 2.6");
+        Said();
+        Do("show Canvas/GirlModel/FaceMask");
+        Assert.Matches("RawImage unnamed, [1-9][0-9]* pixels not transparent", Said());
     }
 
     [Fact]
@@ -164,11 +171,15 @@ public class DressUpTests
     }
 
     [Fact]
-    public void NativeAdInTheListIsHiddenOnceItsTopIsSixAboveTheListTop()
+    public void DraggingTheListScrollsItsNativeAdOutOfViewOnceItsTopIsSixAboveTheListTop()
     {
         Salon(2);
         Do("click DressUpSalonController OpenGroup 1", "wait 0.04");
         ScrollNativeAdHelper ad = Get<ScrollNativeAdHelper>("Canvas/ItemsPanel/ItemsList/Scroll/NativeAd");
+        Do("press 640 250", "move 640 450", "move 640 650");
+        Assert.False(ad.visible);
+        Assert.Equal(360, At("Canvas/ItemsPanel/ItemsList").transform.position.y);
+        Do("move 640 250", "release");
         Assert.True(ad.visible);
         Vector3[] corners = new Vector3[4];
         Get<RectTransform>("Canvas/ItemsPanel/ItemsList").GetWorldCorners(corners);
@@ -188,7 +199,7 @@ public class DressUpTests
         Get<RectTransform>("Canvas/ItemsPanel").sizeDelta = new Vector2(10, 10);
         Get<RectTransform>("Canvas/ItemsPanel/ItemsList").sizeDelta = new Vector2(10, 10);
         Do("click Canvas RemoveNativeAds");
-        Assert.Equal(new Vector2(1280, 720), Get<RectTransform>("Canvas/ItemsPanel").sizeDelta);
-        Assert.Equal(new Vector2(1280, 720 * 0.88f), Get<RectTransform>("Canvas/ItemsPanel/ItemsList").sizeDelta);
+        Assert.Equal((1280f, 720f), XY(Get<RectTransform>("Canvas/ItemsPanel").sizeDelta));
+        Assert.Equal((1280f, 720 * 0.88f), XY(Get<RectTransform>("Canvas/ItemsPanel/ItemsList").sizeDelta));
     }
 }

@@ -70,10 +70,9 @@ public class FacePaintTests
         Assert.True(Active("Canvas/BrushHolder"));
         Assert.True(Active("Canvas/TutorialHolder"));
         Assert.Equal("StarsMask1", Get<BrushController>("Canvas/BrushHolder/Brush").targetDrawTexture.name);
-        Do("press 1090 360", "move 800 400");
+        Do("press 1090 360", "move 640 460");
         Assert.False(Active("Canvas/TutorialHolder"));
         Assert.True(Active("Canvas/Girl/EyeClosedLeft"));
-        Do("move 640 460", "move 660 470");
         Do("release");
         Assert.True(Painted("Canvas/Girl/FaceMask") > 0);
         Assert.True(Active("Canvas/Girl/EyeOpenLeft"));
@@ -115,6 +114,8 @@ public class FacePaintTests
         Assert.True(Active("Canvas/ItemsPanel/ItemsList"));
         Assert.True(Item(2).lockIcon.activeSelf);
         Assert.DoesNotContain("rewarded video", Said());
+        Do("click FacePaintSalon OnUnlockItemsBought");
+        Assert.Equal("OnUnlockItemsBought is not a button\n", Said());
         Open(1);
         Assert.True(Item(2).lockIcon.activeSelf);
     }
@@ -137,7 +138,7 @@ public class FacePaintTests
 
         Pick(8, 1);
         Pick(3, 1);
-        Do("press 1090 360", "move 640 460", "move 640 461", "release", "click FacePaintSalon Restart");
+        Do("press 1090 360", "move 640 460", "release", "click FacePaintSalon Restart");
         Assert.Equal("Empty", Sprite("Canvas/Girl/EarringLeft"));
         Assert.Equal("", GlobalVariables.Instance.earrring);
         Assert.Equal(0, Painted("Canvas/Girl/FaceMask"));
@@ -145,7 +146,7 @@ public class FacePaintTests
         Assert.False(Active("Canvas/Group2"));
 
         Pick(3, 1);
-        Do("press 1090 360", "move 640 460", "move 640 461", "release");
+        Do("press 1090 360", "move 640 460", "release");
         byte[] painted = Get<AdvancedMobilePaint.AdvancedMobilePaint>("Canvas/Girl/FaceMask").pixels;
         Do("click FacePaintSalon OpenNextGroupContainer", "click FacePaintSalon OpenNextGroupContainer", "click FacePaintSalon OpenNextGroupContainer");
         Assert.Equal(painted, GlobalVariables.Instance.faceMask);
@@ -190,8 +191,8 @@ public class FacePaintTests
         Get<RectTransform>("Canvas/ItemsPanel/ItemsList").sizeDelta = new Vector2(10, 10);
         Get<RectTransform>("Canvas/PopUps").sizeDelta = new Vector2(10, 10);
         Do("click Canvas RemoveNativeAds");
-        Assert.Equal(new Vector2(1280, 720 * 0.88f), Get<RectTransform>("Canvas/ItemsPanel/ItemsList").sizeDelta);
-        Assert.Equal(new Vector2(1280, 720), Get<RectTransform>("Canvas/PopUps").sizeDelta);
+        Assert.Equal((1280f, 720 * 0.88f), XY(Get<RectTransform>("Canvas/ItemsPanel/ItemsList").sizeDelta));
+        Assert.Equal((1280f, 720f), XY(Get<RectTransform>("Canvas/PopUps").sizeDelta));
         Assert.Equal(720 * 0.88f * 0.89f, Get<RectTransform>("Canvas/ItemsPanel/ItemsList/Scroll").sizeDelta.y, 1);
     }
 }

@@ -61,6 +61,7 @@ public static class Game
 
     public static string Scene { get { return Application.loadedLevelName; } }
     public static GameObject At(string path) { return Session.Find(path, false); }
+    public static (float, float) XY(Vector3 v) { return (v.x, v.y); }
     public static T Get<T>(string path) where T : class { return At(path).GetComponent<T>(); }
     public static bool Active(string path) { return At(path).activeInHierarchy; }
     public static string Sprite(string path) { return Get<Image>(path).sprite?.name; }

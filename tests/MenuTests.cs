@@ -135,6 +135,7 @@ public class MenuTests
         Home();
         Do("click Canvas ShowMenu Canvas/Menus/SettingsMenu");
         Assert.True(Get<Menu>("Canvas/Menus/SettingsMenu").IsOpen);
+        Assert.False(Active("Canvas/Menus/MainMenu"));
         Do("click Canvas ShowMenu Canvas/Menus/MainMenu");
         Assert.False(Active("Canvas/Menus/SettingsMenu"));
         Assert.True(Get<Menu>("Canvas/Menus/MainMenu").IsOpen);

@@ -200,12 +200,12 @@ public class SpaTests
         Assert.False(Get<BandageController>(strip).isOnTarget);
         Assert.Equal(823.3, X(strip), 1);
         Do("press 823.3 110", "move 700 300", "move 630 395");
-        Assert.Equal(new Vector2(640, 390), (Vector2)At(strip).transform.position);
+        Assert.Equal((640f, 390f), XY(At(strip).transform.position));
         Assert.True(Active(strip + "/Folded"));
         Assert.False(Get<Image>(strip).enabled);
         Assert.Equal("BandageRemovalHint", Get<Animator>(strip).currentState);
         Do("release", "wait 0.5");
-        Assert.Equal(new Vector2(640, 390), (Vector2)At(strip).transform.position);
+        Assert.Equal((640f, 390f), XY(At(strip).transform.position));
         Do("press 630 395", "release");
         Assert.Contains("sound: OuchINeeded", Said());
         Assert.False(Get<Image>(Face + "BandageTarget").enabled);
@@ -288,6 +288,6 @@ public class SpaTests
         Get<RectTransform>("Canvas/InterfaceHolder/MenuHolder").offsetMax = new Vector2(5, -120);
         Do("click Canvas RemoveNativeAds");
         Assert.Equal(365, X(Holder + "/Container0/Sponge"), 1);
-        Assert.Equal(new Vector2(5, 0), Get<RectTransform>("Canvas/InterfaceHolder/MenuHolder").offsetMax);
+        Assert.Equal((5f, 0f), XY(Get<RectTransform>("Canvas/InterfaceHolder/MenuHolder").offsetMax));
     }
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public void LoadRawTextureData(byte[] raw)
         {
-            if (raw.Length < data.Length)
-                throw new UnityException("LoadRawTextureData: not enough data provided (will result in overread).");
             Array.Copy(raw, data, data.Length);
         }
 
@@ -54,11 +52,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text;
-    }
-
-    public class UnityException : Exception
-    {
-        public UnityException(string message) : base(message) { }
     }
 
     // Root: the Resources folder beside the running program. A missing asset gives null or an empty array.

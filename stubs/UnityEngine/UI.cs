@@ -21,6 +21,29 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
+    // A scroll view: a drag that starts on it moves its content up or down with the mouse.
+    public class ScrollRect : MonoBehaviour
+    {
+        public RectTransform content;
+        bool dragging;
+        float lastY;
+
+        void Update()
+        {
+            Vector3 mouse = Input.mousePosition;
+            if (Input.down)
+            {
+                Vector3[] corners = new Vector3[4];
+                ((RectTransform)transform).GetWorldCorners(corners);
+                dragging = mouse.x >= corners[0].x && mouse.x <= corners[3].x && mouse.y >= corners[0].y && mouse.y <= corners[1].y;
+            }
+            else if (dragging && Input.held)
+                content.position = content.position + new Vector3(0, mouse.y - lastY, 0);
+            dragging &= Input.held;
+            lastY = mouse.y;
+        }
+    }
+
     public class GridLayoutGroup : MonoBehaviour
     {
     }
