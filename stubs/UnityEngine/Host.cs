@@ -315,7 +315,6 @@ namespace UnityEngine
         internal static Collider ColliderAt(Vector3 point, float beyondZ)
         {
             Collider best = null;
-            Vector3[] corners = new Vector3[4];
             foreach (GameObject go in SceneObjects())
             {
                 if (!go.activeInHierarchy || !(go.transform is RectTransform rect))
@@ -323,10 +322,8 @@ namespace UnityEngine
                 Collider collider = go.components.OfType<Collider>().FirstOrDefault(c => c.enabled);
                 if (collider == null)
                     continue;
-                rect.GetWorldCorners(corners);
-                float z = corners[0].z;
-                if (z <= beyondZ || point.x < Math.Min(corners[0].x, corners[3].x) || point.x > Math.Max(corners[0].x, corners[3].x)
-                    || point.y < corners[0].y || point.y > corners[1].y)
+                float z = rect.position.z;
+                if (z <= beyondZ || !rect.Holds(point))
                     continue;
                 if (best == null || z <= best.transform.position.z)
                     best = collider;

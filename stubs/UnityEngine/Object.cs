@@ -322,6 +322,15 @@ namespace UnityEngine
             fourCornersArray[2] = new Vector3(centre.x + halfWidth, centre.y + halfHeight, centre.z);
             fourCornersArray[3] = new Vector3(centre.x + halfWidth, centre.y - halfHeight, centre.z);
         }
+
+        // Whether the world rectangle, mirrored or not, holds the point's x and y.
+        internal bool Holds(Vector3 point)
+        {
+            Vector3[] corners = new Vector3[4];
+            GetWorldCorners(corners);
+            return point.x >= Math.Min(corners[0].x, corners[3].x) && point.x <= Math.Max(corners[0].x, corners[3].x)
+                && point.y >= corners[0].y && point.y <= corners[1].y;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -32,11 +32,7 @@ namespace UnityEngine.UI
         {
             Vector3 mouse = Input.mousePosition;
             if (Input.down)
-            {
-                Vector3[] corners = new Vector3[4];
-                ((RectTransform)transform).GetWorldCorners(corners);
-                dragging = mouse.x >= corners[0].x && mouse.x <= corners[3].x && mouse.y >= corners[0].y && mouse.y <= corners[1].y;
-            }
+                dragging = ((RectTransform)transform).Holds(mouse);
             else if (dragging && Input.held)
                 content.position = content.position + new Vector3(0, mouse.y - lastY, 0);
             dragging &= Input.held;
