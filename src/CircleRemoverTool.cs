@@ -73,9 +73,9 @@ public class CircleRemoverTool : MonoBehaviour
                 //check active by position
                 targets[targetIndex].GetComponent<RectTransform>().GetWorldCorners(corners);
 
-                // Index 0 is re-tested as a normal rectangle and index 1 as a mirrored one,
-                // matching the two tests in the search loop.
-                if (targetIndex == 0)
+                // A normal rectangle is re-tested with the first test of the search loop and one
+                // mirrored on x, whose corner 0 lies right of corner 3, with the second.
+                if (corners[0].x < corners[3].x)
                 {
                     if (toolTip.transform.position.x > corners[0].x && toolTip.transform.position.x < corners[3].x && toolTip.transform.position.y < corners[1].y && toolTip.transform.position.y > corners[0].y)
                     {
@@ -86,7 +86,7 @@ public class CircleRemoverTool : MonoBehaviour
                         OnLeaveActiveZone();
                     }
                 }
-                else if (targetIndex == 1)
+                else
                 {
                     if (toolTip.transform.position.x < corners[0].x && toolTip.transform.position.x > corners[3].x && toolTip.transform.position.y < corners[1].y && toolTip.transform.position.y > corners[0].y)
                     {

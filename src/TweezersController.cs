@@ -71,9 +71,9 @@ public class TweezersController : MonoBehaviour
             if (isInActiveZone)
             {
                 targets[targetIndex].GetComponent<RectTransform>().GetWorldCorners(corners);
-                // The leave test depends on the index: target 0 is checked as unmirrored and
-                // target 1 as mirrored, so the order of the list must match that layout.
-                if (targetIndex == 0)
+                // The leave test follows the rectangle: an unmirrored one is checked as in the
+                // first search test, a mirrored one (corner 0 right of corner 3) as in the second.
+                if (corners[0].x < corners[3].x)
                 {
                     if (!(toolTip.transform.position.x > corners[0].x && toolTip.transform.position.x < corners[3].x
                        && toolTip.transform.position.y < corners[1].y && toolTip.transform.position.y > corners[0].y))
@@ -81,7 +81,7 @@ public class TweezersController : MonoBehaviour
                         OnLeaveActiveZone();
                     }
                 }
-                else if (targetIndex == 1)
+                else
                 {
                     if (!(toolTip.transform.position.x < corners[0].x && toolTip.transform.position.x > corners[3].x
                        && toolTip.transform.position.y < corners[1].y && toolTip.transform.position.y > corners[0].y))

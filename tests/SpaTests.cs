@@ -194,6 +194,13 @@ public class SpaTests
         Assert.Contains("sound: CoolBrows", Said());
         Assert.Equal("Idle", Get<Animator>(Holder + "/Container3/Tweezers").currentState);
         Do("release");
+        // Listed the other way round, the mirrored brow first, both brows are still plucked.
+        Get<TweezersController>(Holder + "/Container3/Tweezers").targets.Reverse();
+        At(Face + "TweezersTarget1/Brow1/Hair0").SetActive(true);
+        At(Face + "TweezersTarget2/Brow2/Hair0").SetActive(true);
+        Do("press 456.7 110", "move 550 540", "move 550 540", "move 640 620", "move 730 540", "move 730 540", "release");
+        Assert.False(Active(Face + "TweezersTarget1/Brow1/Hair0"));
+        Assert.False(Active(Face + "TweezersTarget2/Brow2/Hair0"));
 
         const string strip = Holder + "/Container3/Bandage/BandageStrip";
         Do("press 823.3 110", "move 700 390", "release");
@@ -226,6 +233,12 @@ public class SpaTests
         Do("move 690 470", "move 700 470", "move 705 470");
         Assert.True(Painted(Face + "EyeCircle2") > 0);
         Do("release");
+        // Listed the other way round, the mirrored circle first, both circles still fade.
+        int left = Painted(Face + "EyeCircle1"), right = Painted(Face + "EyeCircle2");
+        Get<CircleRemoverTool>(Holder + "/Container4/CircleRemover").targets.Reverse();
+        Do("press 456.7 110", "move 556 476", "move 556 476", "move 724 476", "move 724 476", "move 724 476", "release");
+        Assert.True(Painted(Face + "EyeCircle1") > left);
+        Assert.True(Painted(Face + "EyeCircle2") > right);
 
         Do("press 823.3 110", "release");
         Assert.True(Active(Face + "TanningHint"));
