@@ -95,7 +95,7 @@ public class GlobalVariables : MonoBehaviour
                             }
                         }
                     }
-                    else
+                    else if (!string.IsNullOrWhiteSpace(lines[i]))
                     {
                         itemsLockStatuses.Add(Int32.Parse(lines[i].Split('_')[1]));
                     }

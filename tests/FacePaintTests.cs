@@ -41,6 +41,12 @@ public class FacePaintTests
         Do("click FacePaintSalon OpenNextGroupContainer", "click FacePaintSalon OpenNextGroupContainer");
         Assert.Equal("Earring0", Sprite("Canvas/Group3/Slot0/Icon"));
         Assert.Equal("Necklace0", Sprite("Canvas/Group3/Slot1/Icon"));
+
+        // A lock configuration that ends in a line break still loads its last category.
+        GlobalVariables globals = GlobalVariables.Instance;
+        globals.itemLockConfiguration = new TextAsset { text = globals.itemLockConfiguration.text + "\n" };
+        globals.LoadItemsLockConfiguration("Bags");
+        Assert.Equal(new[] { 0, 2 }, globals.itemsLockStatuses);
     }
 
     [Fact]
