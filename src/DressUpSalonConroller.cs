@@ -752,6 +752,7 @@ public class DressUpSalonConroller : MonoBehaviour
         {
             itemsListHolder.SetActive(true);
             itemsListHolder.transform.GetChild(0).GetChild(0).gameObject.GetComponent<RectTransform>().localPosition = new Vector3(itemsListHolder.transform.GetChild(0).GetChild(0).gameObject.GetComponent<RectTransform>().localPosition.x, itemsListHolder.transform.GetChild(0).GetChild(0).gameObject.GetComponent<RectTransform>().localPosition.y - ((itemsListHolder.transform.GetChild(0).GetChild(0).childCount * 210)/2), 0);
+            return;
         }
         currentGroup = index;
 
@@ -759,6 +760,7 @@ public class DressUpSalonConroller : MonoBehaviour
         {
             Destroy(itemsListHolder.transform.GetChild(0).GetChild(0).GetChild(i).gameObject);
         }
+        itemsListHolder.transform.GetChild(0).GetChild(0).DetachChildren();
 
         string categoryToLoad = string.Empty;
 

@@ -326,6 +326,7 @@ public class FacePaintSalonController : MonoBehaviour
 			Debug.Log ("NOT DESTROYING");
 			itemsListHolder.SetActive (true);
 			Vector3 wantedPosition = new Vector3 (itemsListHolder.transform.GetChild (0).GetChild (0).gameObject.GetComponent<RectTransform>().localPosition.x, itemsListHolder.transform.GetChild (0).GetChild (0).gameObject.GetComponent<RectTransform>().localPosition.y - (itemsListHolder.transform.GetChild (0).GetChild (0).childCount * 210f)/2f, 0f);
+			return;
 		}
 		currentGroup = index;
 
@@ -333,6 +334,7 @@ public class FacePaintSalonController : MonoBehaviour
 		for (int i = 0; i < itemsListHolder.transform.GetChild (0).GetChild (0).childCount; i++) {
 			Destroy (itemsListHolder.transform.GetChild (0).GetChild (0).GetChild (i).gameObject);
 		}
+		itemsListHolder.transform.GetChild (0).GetChild (0).DetachChildren ();
 		string categoryName = string.Empty;
 
 		for (int i = 0; i < categoriesMappings.Count; i++) {

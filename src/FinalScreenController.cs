@@ -22,7 +22,7 @@ public class FinalScreenController : MonoBehaviour {
 
 	public void LoadBg(int index)
 	{
-		Sprite wantedSprite = Resources.Load<Sprite> ("Backgrounds/" + backgrounds [currentBg]);
+		Sprite wantedSprite = Resources.Load<Sprite> ("Backgrounds/" + backgrounds [index]);
 		background.GetComponent<Image> ().sprite = wantedSprite;
 	}
 

@@ -275,6 +275,7 @@ public class SoundManager : MonoBehaviour {
             soundOn = 0;
             musicOn = 0;
             PlayerPrefs.SetInt("SoundOn", 0);
+            PlayerPrefs.SetInt("MusicOn", 0);
             idleSound.Stop();
             for (int i = 0; i < transform.childCount; i++) {
                 transform.GetChild(i).gameObject.GetComponent<AudioSource>().Stop();
@@ -284,6 +285,7 @@ public class SoundManager : MonoBehaviour {
             soundOn = 1;
             musicOn = 1;
             PlayerPrefs.SetInt("SoundOn", 1);
+            PlayerPrefs.SetInt("MusicOn", 1);
             idleSound.Play();
         }
     }

@@ -51,7 +51,7 @@ public class SpaSalonController : MonoBehaviour {
 	void Start () {
         acneIndexes = new int[10];
         for (int i = 0; i < 10; i++) {
-            int randomSprite = Random.Range(0, acne.Count-1);
+            int randomSprite = Random.Range(0, acne.Count);
             dirtTarget.transform.GetChild(i).GetComponent<Image>().sprite = acne[randomSprite];
             dirtTarget.transform.GetChild(i).transform.Rotate(new Vector3(0,0, Random.Range(0f,270f)));
             acneIndexes[i] = randomSprite;
@@ -263,6 +263,7 @@ public class SpaSalonController : MonoBehaviour {
                             case 2:
                             isTutorial = false;
                             tutorialPointer.SetActive(false);
+                            PlayerPrefs.SetInt("TutorialDone",1);
                             break;
                         }
                     }
@@ -378,7 +379,7 @@ public class SpaSalonController : MonoBehaviour {
             return;
         Debug.Log("RESTART!");
         for (int i = 0; i < 10; i++) {
-            int randomSprite = Random.Range(0, acne.Count-1);
+            int randomSprite = Random.Range(0, acne.Count);
             dirtTarget.transform.GetChild(i).GetComponent<Image>().sprite = acne[randomSprite];
             dirtTarget.transform.GetChild(i).transform.Rotate(new Vector3(0,0, Random.Range(0f,270f)));
             acneIndexes[i] = randomSprite;

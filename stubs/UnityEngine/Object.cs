@@ -272,6 +272,12 @@ namespace UnityEngine
                 position = world;
         }
 
+        public void DetachChildren()
+        {
+            foreach (Transform child in children.ToArray())
+                child.SetParent(null);
+        }
+
         public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index) { return children[index]; }
