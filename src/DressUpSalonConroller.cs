@@ -773,7 +773,7 @@ public class DressUpSalonConroller : MonoBehaviour
             }
         }
 
-        GameObject emptyItem = Instantiate(itemPrefab, itemsListHolder.transform.position, Quaternion.identity) as GameObject;
+        GameObject emptyItem = Instantiate(itemPrefab, itemsListHolder.transform.position, Quaternion.identity);
         emptyItem.transform.SetParent(itemsListHolder.transform.GetChild(0).GetChild(0));
         emptyItem.transform.GetComponent<RectTransform>().localScale = Vector3.one;
         if (categoryToLoad == "Hair")
@@ -794,7 +794,7 @@ public class DressUpSalonConroller : MonoBehaviour
             {
                 for (int j = 0; j < categories[i].items.Count; j++)
                 {
-                    GameObject item = Instantiate(itemPrefab, itemsListHolder.transform.position, Quaternion.identity) as GameObject;
+                    GameObject item = Instantiate(itemPrefab, itemsListHolder.transform.position, Quaternion.identity);
                     item.transform.SetParent(itemsListHolder.transform.GetChild(0).GetChild(0));
                     item.transform.GetComponent<RectTransform>().localScale = Vector3.one;
                     item.GetComponent<ItemController>().index = categories[i].items[j].index;

@@ -48,10 +48,10 @@ public class GirlSkinController : MonoBehaviour
 	{
 		if (GlobalVariables.Instance.faceMask != null && GlobalVariables.Instance.faceMask.Length != 0) 
 		{
-			Texture2D tex = new Texture2D(512, 512, TextureFormat.RGBA32, false) as Texture2D;
+			Texture2D tex = new Texture2D(512, 512, TextureFormat.RGBA32, false);
 			tex.LoadRawTextureData(GlobalVariables.Instance.faceMask);
 			tex.Apply();
-			maskHolder.GetComponent<RawImage>().texture = tex as Texture;
+			maskHolder.GetComponent<RawImage>().texture = tex;
 		}
 
 		// Accessories

@@ -59,8 +59,7 @@ public class SpaSalonController : MonoBehaviour {
         soapTarget.GetComponent<AdvancedMobilePaint.AdvancedMobilePaint>().SetDrawingTexture(dirtTexture);
         soapTarget.GetComponent<MeshRenderer>().enabled=false;
         soapTarget.GetComponent<RawImage>().enabled = true;
-        var texure = (Texture2D)Instantiate(clearTexture);
-        tanningSurface.GetComponent<AdvancedMobilePaint.AdvancedMobilePaint>().SetDrawingTexture(texure);
+        tanningSurface.GetComponent<AdvancedMobilePaint.AdvancedMobilePaint>().SetDrawingTexture(Instantiate(clearTexture));
         tanningSurface.GetComponent<MeshRenderer>().enabled=false;
         tanningSurface.GetComponent<RawImage>().enabled = false;
         tanningSurface.GetComponent<AdvancedMobilePaint.AdvancedMobilePaint>().CreateAreaLockMask(256,256);
@@ -391,8 +390,7 @@ public class SpaSalonController : MonoBehaviour {
         soapTarget.GetComponent<MeshRenderer>().enabled=false;
         soapTarget.GetComponent<RawImage>().enabled = true;
 
-        var texure = (Texture2D)Instantiate(clearTexture);
-        tanningSurface.GetComponent<AdvancedMobilePaint.AdvancedMobilePaint>().SetDrawingTexture(texure);
+        tanningSurface.GetComponent<AdvancedMobilePaint.AdvancedMobilePaint>().SetDrawingTexture(Instantiate(clearTexture));
         tanningSurface.GetComponent<MeshRenderer>().enabled=false;
         tanningSurface.GetComponent<RawImage>().enabled = false;
 
