@@ -325,7 +325,6 @@ public class FacePaintSalonController : MonoBehaviour
 		if (currentGroup == index && itemsListHolder.transform.GetChild (0).GetChild (0).childCount > 0) {
 			Debug.Log ("NOT DESTROYING");
 			itemsListHolder.SetActive (true);
-			Vector3 wantedPosition = new Vector3 (itemsListHolder.transform.GetChild (0).GetChild (0).gameObject.GetComponent<RectTransform>().localPosition.x, itemsListHolder.transform.GetChild (0).GetChild (0).gameObject.GetComponent<RectTransform>().localPosition.y - (itemsListHolder.transform.GetChild (0).GetChild (0).childCount * 210f)/2f, 0f);
 			return;
 		}
 		currentGroup = index;
@@ -351,8 +350,6 @@ public class FacePaintSalonController : MonoBehaviour
 		itemControllerObject.GetComponent<ItemController> ().sceneController = this.gameObject;
 		itemControllerObject.GetComponent<ItemController> ().lockIcon.SetActive (false);
 		GameObject newItem = null;
-
-		Transform content = itemsListHolder.transform.GetChild (0).GetChild(0);
 
 		for (int i = 0; i < categories.Count; i++) {
 			if (categories [i].name == categoryName) {
@@ -599,7 +596,6 @@ public class FacePaintSalonController : MonoBehaviour
 					break;
 				case 2:
 				if (!inAppItemsUnlocked) {
-					MenuManager menuManager = GameObject.Find ("Canvas").GetComponent<MenuManager> ();
 					return;
 				}
 					break;

@@ -16,9 +16,8 @@ public class Menu : MonoBehaviour
         var rect = GetComponent<RectTransform>();
 
         // Resets the rect size to full screen.
-        var sizeDeltaZero = new Vector2(0, 0);
-        rect.offsetMin = sizeDeltaZero;
-        rect.offsetMax = sizeDeltaZero;
+        rect.offsetMin = Vector2.zero;
+        rect.offsetMax = Vector2.zero;
     }
 
     public void ResetObject()

@@ -203,12 +203,6 @@ public class TweezersController : MonoBehaviour
         toolAnimator.Play("Idle");
         particles.Stop();
         SoundManager.Instance.StopSound("scissors");
-        for (int i = 0; i < Camera.main.GetComponent<SpaSalonController>().fuzzyBrow1.transform.childCount; i++)
-        {
-            var first= Camera.main.GetComponent<SpaSalonController>().fuzzyBrow1.transform.GetChild(i).gameObject.activeInHierarchy;
-            var second = Camera.main.GetComponent<SpaSalonController>().fuzzyBrow2.transform.GetChild(i).gameObject.activeInHierarchy;
-
-        }
         // Unlike deselection, this re-enables blinking directly and leaves blinkCounter unchanged.
         Camera.main.GetComponent<SpaSalonController>().canBlink = true;
     }
