@@ -73,12 +73,12 @@ public class GlobalVariables : MonoBehaviour
         itemsLockStatuses = new List<int>();
 
         var lines = itemLockConfiguration.text.Split('\n');
-        bool flag = false;
+        bool inCurrentCategory = false;
         for (int i = 0; i < lines.Length; i++)
         {
             if(!lines[i].Contains("#"))
             {
-                if(flag)
+                if(inCurrentCategory)
                 {
                     if (lines[i].Contains("%"))
                     {
@@ -87,11 +87,11 @@ public class GlobalVariables : MonoBehaviour
                         {
                             if (tempCategoryName.Contains(currentCategory))
                             {
-                                flag = true;
+                                inCurrentCategory = true;
                             }
                             else
                             {
-                                flag = false;
+                                inCurrentCategory = false;
                             }
                         }
                     }
@@ -109,11 +109,11 @@ public class GlobalVariables : MonoBehaviour
                         {
                             if (tempCategoryName.Contains(currentCategory))
                             {
-                                flag = true;
+                                inCurrentCategory = true;
                             }
                             else
                             {
-                                flag = false;
+                                inCurrentCategory = false;
                             }
                         }
                     }

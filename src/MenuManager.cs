@@ -53,13 +53,13 @@ public class MenuManager : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            int tempValue = 0;
+            int popUpClosed = 0;
 
             for (int i = disabledObjects.Length - 1; i >= 0; i--)
             {
                 if (disabledObjects[i].GetComponent<Menu>().IsOpen)
                 {
-                    tempValue = 1;
+                    popUpClosed = 1;
                     ClosePopUpMenu(disabledObjects[i]);
                 }
             }
@@ -68,7 +68,7 @@ public class MenuManager : MonoBehaviour
             {
                 case "HomeScreen":
 
-                    if (tempValue == 0)
+                    if (popUpClosed == 0)
                     {
                         if (canExit == false)
                         {
@@ -84,7 +84,7 @@ public class MenuManager : MonoBehaviour
 
 				case "SelectMenu":
 
-					if (tempValue == 0)
+					if (popUpClosed == 0)
 					{
                         gameObject.GetComponent<MenuController>().LoadHome();
 					}
@@ -93,7 +93,7 @@ public class MenuManager : MonoBehaviour
 
                 case "SpaSalon":
 
-                    if (tempValue == 0)
+                    if (popUpClosed == 0)
                     {
                         SpaSalonController spaSalonController =
                             Camera.main.GetComponent<SpaSalonController>();
@@ -112,7 +112,7 @@ public class MenuManager : MonoBehaviour
 
                 case "FacePaintSalon":
 
-                    if (tempValue == 0) 
+                    if (popUpClosed == 0) 
 					{
                         FacePaintSalonController facePaintSalonController = 
                             GameObject.Find("FacePaintSalon").GetComponent<FacePaintSalonController>();
@@ -134,7 +134,7 @@ public class MenuManager : MonoBehaviour
                     break;
 
                 case "DressUp":
-                    if (tempValue == 0)
+                    if (popUpClosed == 0)
                     {
                         DressUpSalonConroller dressUpSalonConroller = GameObject.Find("DressUpSalonController").GetComponent<DressUpSalonConroller>();
                         if (dressUpSalonConroller.itemsListHolder.activeInHierarchy)
@@ -155,7 +155,7 @@ public class MenuManager : MonoBehaviour
 
                 case "FinalScreen":
 
-                    if (tempValue == 0)
+                    if (popUpClosed == 0)
 					{
 						PreloadScript.nextScene = "HomeScreen";
 						Application.LoadLevel("PreloadScene");
