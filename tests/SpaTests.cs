@@ -297,7 +297,7 @@ public class SpaTests
     public void RemovingNativeAdsLaysOutTheToolsAndMenuAgain()
     {
         Salon(0);
-        At(Holder + "/Container0/Sponge").GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        At(Holder + "/Container0/Sponge").GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         Get<RectTransform>("Canvas/InterfaceHolder/MenuHolder").offsetMax = new Vector2(5, -120);
         Do("click Canvas RemoveNativeAds");
         Assert.Equal(365, X(Holder + "/Container0/Sponge"), 1);
